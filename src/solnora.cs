@@ -14,7 +14,7 @@ namespace solnora
             string ss = "";
             try
             {
-                 ss = getRequest("http://192.168.0.44:9500/api/auth/getViolationByWorkNumber?workNumber=" + Uri.EscapeDataString(workNumber ?? ""));
+                 ss = getRequest((Environment.GetEnvironmentVariable("SOLNORA_SERVER") ?? "http://192.168.0.44:9500") + "/api/auth/getViolationByWorkNumber?workNumber=" + Uri.EscapeDataString(workNumber ?? ""));
             }
             catch (Exception)
             {
