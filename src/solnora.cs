@@ -74,12 +74,14 @@ namespace solnora
         private string getRequest(string url)
         {
             HttpWebRequest request = (HttpWebRequest)HttpWebRequest.Create(url);
-            HttpWebResponse response = (HttpWebResponse)request.GetResponse();
-            System.IO.StreamReader myStreamReader = new System.IO.StreamReader(response.GetResponseStream(), Encoding.UTF8);
-            string retString = myStreamReader.ReadToEnd();
-            myStreamReader.Close();
-            response.Close();
-            return retString;
+            using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
+            using (System.IO.StreamReader myStreamReader = new System.IO.StreamReader(response.GetResponseStream(), Encoding.UTF8))
+            {
+                string retString = myStreamReader.ReadToEnd();
+                myStreamReader.Close();
+                response.Close();
+                return retString;
+            }
         }
 
 
