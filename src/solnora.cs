@@ -78,8 +78,6 @@ namespace solnora
             using (System.IO.StreamReader myStreamReader = new System.IO.StreamReader(response.GetResponseStream(), Encoding.UTF8))
             {
                 string retString = myStreamReader.ReadToEnd();
-                myStreamReader.Close();
-                response.Close();
                 return retString;
             }
         }
