@@ -11,10 +11,10 @@ namespace solnora
     {
        public int openBrowser(string workNumber, string browerPath = null)
         {
-            string ss = "";
+            string reply = "";
             try
             {
-                 ss = getRequest((Environment.GetEnvironmentVariable("SOLNORA_SERVER") ?? "http://192.168.0.44:9500") + "/api/auth/getViolationByWorkNumber?workNumber=" + Uri.EscapeDataString(workNumber ?? ""));
+                 reply = getRequest((Environment.GetEnvironmentVariable("SOLNORA_SERVER") ?? "http://192.168.0.44:9500") + "/api/auth/getViolationByWorkNumber?workNumber=" + Uri.EscapeDataString(workNumber ?? ""));
             }
             catch (Exception)
             {
@@ -23,27 +23,27 @@ namespace solnora
                 return -3;
             }
             
-            if(ss == null || string.IsNullOrEmpty(ss))
+            if(reply == null || string.IsNullOrEmpty(reply))
             {
                 return -3;
             }
             else
             {
-                string[] sproid= ss.Split(',');
+                string[] parts= reply.Split(',');
                 // Only the text before the first comma is used: the leading {"bizdata": is cut off
                 // and quotes are dropped, so {"bizdata":"-2",...} yields -2.
-                string ssp = sproid[0].Replace("{\"bizdata\":","");
-                ssp = ssp.Replace("\"", "");
+                string bizdata = parts[0].Replace("{\"bizdata\":","");
+                bizdata = bizdata.Replace("\"", "");
                 // These three service codes go back to the COM caller unchanged; any other value
                 // must be an absolute http or https address or the call returns -3.
-                if (ssp == "-1" || ssp == "-2" || ssp == "0")
+                if (bizdata == "-1" || bizdata == "-2" || bizdata == "0")
                 {
-                    return Convert.ToInt32(ssp);
+                    return Convert.ToInt32(bizdata);
                 }
                 else
                 {
                     Uri address;
-                    if (!Uri.TryCreate(ssp.Trim(), UriKind.Absolute, out address)
+                    if (!Uri.TryCreate(bizdata.Trim(), UriKind.Absolute, out address)
                         || (address.Scheme != Uri.UriSchemeHttp && address.Scheme != Uri.UriSchemeHttps))
                     {
                         return -3;
