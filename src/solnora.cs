@@ -77,8 +77,7 @@ namespace solnora
             using (HttpWebResponse response = (HttpWebResponse)request.GetResponse())
             using (System.IO.StreamReader myStreamReader = new System.IO.StreamReader(response.GetResponseStream(), Encoding.UTF8))
             {
-                string retString = myStreamReader.ReadToEnd();
-                return retString;
+                return myStreamReader.ReadToEnd();
             }
         }
 
